@@ -82,7 +82,7 @@ namespace BluetoothClientWP8.Tests
             Appointments.Calendar.Clear();
             Calendar(Tomorrow.AddHours(20), Tomorrow.AddHours(8), Tomorrow.AddHours(15), Tomorrow.AddHours(11), Tomorrow.AddHours(9));
 
-            (MainPage page, TcpClient device, StreamReader reader, StreamWriter writer) = await ConnectAsync("FIVE");
+            (_, TcpClient device, StreamReader reader, StreamWriter writer) = await ConnectAsync("FIVE");
             await writer.WriteLineAsync("OLA:1");
             await reader.ReadLineAsync();
             foreach (string slot in new[] { "A" + Slot(Tomorrow.AddHours(8)), "B" + Slot(Tomorrow.AddHours(9)), "C" + Slot(Tomorrow.AddHours(11)), "D" + Slot(Tomorrow.AddHours(15)) })
@@ -96,7 +96,7 @@ namespace BluetoothClientWP8.Tests
         [Fact(Timeout = 10000)]
         public async Task LeavingThePageClosesTheLink()
         {
-            (MainPage page, TcpClient device, StreamReader reader, StreamWriter writer) = await ConnectAsync("LEAVER");
+            (_, TcpClient device, StreamReader reader, _) = await ConnectAsync("LEAVER");
 
             ((App)System.Windows.Application.Current).RootFrame.Leave();
 
