@@ -4,17 +4,16 @@ namespace BluetoothClientWP8
     using Microsoft.Phone.Controls;
 
     /// <summary>
-    ///     The app's start: it shows its pages in one frame.
+    ///     The app's start: it holds its pages in one frame.
     /// </summary>
     public partial class App : Application
     {
         /// <summary>
-        ///     Creates the frame that holds the app's pages and shows it.
+        ///     Creates the frame that holds the app's pages.
         /// </summary>
         public App()
         {
             this.RootFrame = new PhoneApplicationFrame();
-            this.RootVisual = this.RootFrame;
         }
 
         /// <summary>

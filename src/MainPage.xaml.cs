@@ -118,6 +118,10 @@ namespace BluetoothClientWP8
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
             this.connectionManager.Terminate();
+            mensag = 0;
+            this.ConnectAppToDeviceButton.Content = "Connect";
+            this.ConnectAppToDeviceButton.IsEnabled = true;
+            this.DeviceName.IsReadOnly = false;
         }
 
         private void ConnectAppToDeviceButton_Click_1(object sender, RoutedEventArgs e)
@@ -231,7 +235,16 @@ namespace BluetoothClientWP8
 
             // Search for paired Bluetooth device
             PeerFinder.AlternateIdentities["Bluetooth:Paired"] = "";
-            var peers = await PeerFinder.FindAllPeersAsync();
+            System.Collections.Generic.IReadOnlyList<PeerInformation> peers;
+            try
+            {
+                peers = await PeerFinder.FindAllPeersAsync();
+            }
+            catch (Exception ex)
+            {
+                Debug.WriteLine("Peer search failed: " + ex.Message);
+                return;
+            }
 
             // When no device is found, the button keeps showing "Connecting...".
             if (peers.Count == 0)

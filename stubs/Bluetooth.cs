@@ -33,11 +33,18 @@ namespace Windows.Networking.Proximity
 
         public static IDictionary<string, string> AlternateIdentities { get; } = new Dictionary<string, string>();
 
+        public static bool BluetoothOff { get; set; }
+
         /// <summary>
         ///     Finds the paired devices once the app asks for them with "Bluetooth:Paired".
         /// </summary>
         public static Task<IReadOnlyList<PeerInformation>> FindAllPeersAsync()
         {
+            if (BluetoothOff)
+            {
+                throw new System.Exception("Bluetooth is off.");
+            }
+
             IReadOnlyList<PeerInformation> peers = AlternateIdentities.ContainsKey("Bluetooth:Paired") ? Paired.ToList() : new List<PeerInformation>();
             return Task.FromResult(peers);
         }

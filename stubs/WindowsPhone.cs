@@ -24,8 +24,6 @@ namespace System.Windows
 
         public static Application Current { get; private set; }
 
-        public UIElement RootVisual { get; set; }
-
         /// <summary>
         ///     Builds the component's elements from its XAML: sets the attributes that match a
         ///     property, hooks each event attribute to the component's method of that name, and
@@ -143,7 +141,7 @@ namespace System.Windows.Controls
         /// <summary>
         ///     Tells the page that the frame navigated to it, or away from it.
         /// </summary>
-        internal void Navigated(bool to)
+        public void Navigated(bool to)
         {
             if (to)
             {

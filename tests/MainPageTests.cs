@@ -24,12 +24,15 @@ namespace BluetoothClientWP8.Tests
         private static readonly DateTime Tomorrow = DateTime.Today.AddDays(1);
 
         [Fact]
-        public async Task TapWithNoPairedDeviceOfThatNameKeepsConnecting()
+        public async Task TapWithBluetoothOffOrNoPairedDeviceOfThatNameKeepsConnecting()
         {
             MainPage page = Open("NOBODY");
             Button button = (Button)page.FindName("ConnectAppToDeviceButton");
             Assert.Equal("Connect", button.Content);
 
+            PeerFinder.BluetoothOff = true;
+            await Task.Run(button.Tap);
+            PeerFinder.BluetoothOff = false;
             button.Tap();
             await Task.Yield();
 
@@ -39,16 +42,18 @@ namespace BluetoothClientWP8.Tests
         }
 
         [Fact(Timeout = 10000)]
-        public async Task ConnectSendsHandshakeOnceAndShowsCompass()
+        public async Task ConnectSendsHandshakeOnceAndShowsCompassUntilLeft()
         {
             Appointments.Calendar.Clear();
             Appointments.Calendar.Add(new Appointment { StartTime = Tomorrow.AddHours(10), IsAllDayEvent = true });
             Calendar(Tomorrow.AddHours(38.5), Tomorrow.AddHours(9).AddMinutes(5), Tomorrow.AddDays(2), DateTime.Now.AddDays(5).AddMinutes(1));
 
             (MainPage page, TcpClient device, StreamReader reader, StreamWriter writer) = await ConnectAsync("COMPASS");
-            Assert.Equal("Connected", ((Button)page.FindName("ConnectAppToDeviceButton")).Content);
-            Assert.False(((Button)page.FindName("ConnectAppToDeviceButton")).IsEnabled);
-            Assert.True(((TextBox)page.FindName("DeviceName")).IsReadOnly);
+            Button button = (Button)page.FindName("ConnectAppToDeviceButton");
+            TextBox name = (TextBox)page.FindName("DeviceName");
+            Assert.Equal("Connected", button.Content);
+            Assert.False(button.IsEnabled);
+            Assert.True(name.IsReadOnly);
 
             await writer.WriteLineAsync("OLA:1");
             DateTime sent = DateTime.ParseExact((await reader.ReadLineAsync()).Substring(1), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
@@ -73,6 +78,17 @@ namespace BluetoothClientWP8.Tests
             Assert.Equal("abc", status.Text);
             Assert.Equal(0, Angle(image));
             Assert.Equal(0, device.Available);
+
+            ((App)System.Windows.Application.Current).RootFrame.Leave();
+            Assert.Null(await reader.ReadLineAsync());
+            device.Dispose();
+            page.Navigated(true);
+            Assert.Equal("Connect", button.Content);
+            Assert.False(name.IsReadOnly);
+            name.Text = "BACK";
+            (_, device, reader, writer) = await ConnectAsync("BACK", page);
+            await writer.WriteLineAsync("OLA:1");
+            Assert.StartsWith("N", await reader.ReadLineAsync());
             device.Dispose();
         }
 
@@ -93,17 +109,6 @@ namespace BluetoothClientWP8.Tests
             device.Dispose();
         }
 
-        [Fact(Timeout = 10000)]
-        public async Task LeavingThePageClosesTheLink()
-        {
-            (_, TcpClient device, StreamReader reader, _) = await ConnectAsync("LEAVER");
-
-            ((App)System.Windows.Application.Current).RootFrame.Leave();
-
-            Assert.Null(await reader.ReadLineAsync());
-            device.Dispose();
-        }
-
         /// <summary>
         ///     Starts the app as the stand-in phone does and types the device's name.
         /// </summary>
@@ -119,12 +124,12 @@ namespace BluetoothClientWP8.Tests
         /// <summary>
         ///     Pairs a listener under the name, taps Connect and accepts the app's connection.
         /// </summary>
-        private static async Task<(MainPage, TcpClient, StreamReader, StreamWriter)> ConnectAsync(string name)
+        private static async Task<(MainPage, TcpClient, StreamReader, StreamWriter)> ConnectAsync(string name, MainPage page = null)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             PeerFinder.Pair(name, ((IPEndPoint)listener.LocalEndpoint).Port);
-            MainPage page = Open(name);
+            page = page ?? Open(name);
             ((Button)page.FindName("ConnectAppToDeviceButton")).Tap();
             TcpClient device = await listener.AcceptTcpClientAsync();
             listener.Stop();
