@@ -79,7 +79,7 @@ namespace BluetoothClientWP8
                 
                 case "BUSSOLA":
 
-                    string ANGULO = marks[1].ToString();
+                    string ANGULO = marks[1];
                     // Only the whole-degree part is used for rotation. For example, "123.45" gives
                     // "123", so the image turns 123 degrees while the text still shows "123.45".
                     string[] angulo = ANGULO.Split('.');              
